@@ -1,8 +1,6 @@
-using Assets.Shroot.Scripts.Enviornment;
-using Assets.Shroot.Scripts.Environment;
-using Assets.Shroot.Scripts.Utils;
 using Game.Environment;
 using Game.Events;
+using Game.Utils;
 using Game.Weapons;
 using System.Collections;
 using System.Collections.Generic;

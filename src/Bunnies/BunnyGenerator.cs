@@ -1,4 +1,3 @@
-using Assets.Shroot.Scripts.Utils;
 using Game.Events;
 using Game.Utils;
 using System.Collections;

@@ -1,0 +1,7 @@
+namespace Game.Environment
+{
+    public interface IEdible
+    {
+        void Eaten();
+    }
+}
