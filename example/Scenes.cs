@@ -21,9 +21,9 @@ namespace Example
     public readonly GameEventSO events = ScriptableObject.CreateInstance<GameEventSO>();
     public readonly LevelStateSO levelState = ScriptableObject.CreateInstance<LevelStateSO>();
     public readonly BunnyGeneratorSO waves = ScriptableObject.CreateInstance<BunnyGeneratorSO>();
-    public readonly WeaponSO weaponSettings = ScriptableObject.CreateInstance<WeaponSO>();
     public readonly Bullet bullet;
     public readonly Bunny rabbit, boss;
+    readonly WeaponSO weaponSettings = ScriptableObject.CreateInstance<WeaponSO>();
     readonly FarmState farmState = ScriptableObject.CreateInstance<FarmState>();
     readonly FarmerSettingsSO farmerSettings = ScriptableObject.CreateInstance<FarmerSettingsSO>();
     readonly List<WeaponUpgrade> upgrades;

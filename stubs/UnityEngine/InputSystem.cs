@@ -22,15 +22,10 @@ namespace UnityEngine.InputSystem
   public sealed class InputAction
   {
     readonly string binding;
+    bool enabled;
 
-    public InputAction(string name, InputActionType type, string binding)
-    {
-      this.name = name;
-      this.binding = binding;
-    }
+    public InputAction(string name, InputActionType type, string binding) => this.binding = binding;
 
-    public string name { get; }
-    public bool enabled { get; private set; }
     public bool triggered => IsPressed() && InputSystem.controls[binding].frame == Time.frameCount;
 
     public void Enable() => enabled = true;

@@ -14,7 +14,7 @@ namespace UnityEngine
     }
 
     public static Vector2 zero => new Vector2(0, 0);
-    public float magnitude => MathF.Sqrt(x * x + y * y);
+    internal float magnitude => MathF.Sqrt(x * x + y * y);
 
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
@@ -33,7 +33,6 @@ namespace UnityEngine
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     public override bool Equals(object other) => other is Vector2 v && this == v;
     public override int GetHashCode() => (x, y).GetHashCode();
-    public override string ToString() => $"({x:0.00}, {y:0.00})";
   }
 
   public struct Vector3
@@ -54,8 +53,6 @@ namespace UnityEngine
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
   }
 
   /// <summary>
@@ -71,7 +68,7 @@ namespace UnityEngine
 
     public static Vector3 operator *(Quaternion rotation, Vector3 v)
     {
-      float radians = rotation.z * Mathf.Deg2Rad, cos = MathF.Cos(radians), sin = MathF.Sin(radians);
+      float radians = rotation.z * MathF.PI / 180, cos = MathF.Cos(radians), sin = MathF.Sin(radians);
       return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
     }
   }
@@ -107,16 +104,12 @@ namespace UnityEngine
 
   public static class Mathf
   {
-    public const float Deg2Rad = MathF.PI / 180, Rad2Deg = 180 / MathF.PI;
-
-    public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static float Max(float a, float b) => Math.Max(a, b);
     public static int Max(int a, int b) => Math.Max(a, b);
     public static int Min(int a, int b) => Math.Min(a, b);
     public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
-    public static float Clamp01(float value) => Clamp(value, 0, 1);
     public static int RoundToInt(float f) => (int)MathF.Round(f);
-    public static float Lerp(float a, float b, float t) => LerpUnclamped(a, b, Clamp01(t));
+    public static float Lerp(float a, float b, float t) => LerpUnclamped(a, b, Clamp(t, 0, 1));
     public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
   }
 

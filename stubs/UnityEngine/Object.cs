@@ -1,4 +1,5 @@
 // A stand-in for the game engine: objects, game objects, components and their transform hierarchy.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,8 +114,8 @@ namespace UnityEngine
     }
 
     public Transform transform { get; }
-    public bool activeSelf { get; internal set; } = true;
-    public bool activeInHierarchy =>
+    internal bool activeSelf = true;
+    internal bool activeInHierarchy =>
       activeSelf && inScene && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
     public T AddComponent<T>() where T : Component, new()
@@ -204,7 +205,7 @@ namespace UnityEngine
     internal Vector3 local;
     internal float angle;
 
-    public Transform parent { get; internal set; }
+    internal Transform parent;
     public Vector3 localScale { get; set; } = Vector3.one;
 
     float worldAngle => angle + (parent?.worldAngle ?? 0);
@@ -218,7 +219,7 @@ namespace UnityEngine
     public Vector3 up
     {
       get => Quaternion.Euler(0, 0, worldAngle) * Vector3.up;
-      set => angle = Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg - (parent?.worldAngle ?? 0);
+      set => angle = MathF.Atan2(-value.x, value.y) * 180 / MathF.PI - (parent?.worldAngle ?? 0);
     }
 
     /// <summary>

@@ -12,8 +12,8 @@ namespace UnityEngine
   {
     public static float deltaTime => 1 / 60f;
     public static float time => (float)timeAsDouble;
-    public static double timeAsDouble { get; internal set; }
-    public static int frameCount { get; internal set; }
+    internal static double timeAsDouble;
+    internal static int frameCount;
   }
 
   public static class Debug

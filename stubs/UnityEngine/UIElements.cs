@@ -33,7 +33,6 @@ namespace UnityEngine.UIElements
     public VisualTreeAsset(string path)
     {
       view = XElement.Load(Path.Combine(AppContext.BaseDirectory, path));
-      name = Path.GetFileNameWithoutExtension(path);
     }
 
     public TemplateContainer CloneTree()
@@ -65,11 +64,12 @@ namespace UnityEngine.UIElements
 
   public enum DisplayStyle { Flex, None }
 
+  /// <summary>
+  /// Nothing is drawn, so the image is not kept.
+  /// </summary>
   public struct StyleBackground
   {
-    public StyleBackground(Sprite sprite) => this.sprite = sprite;
-
-    public Sprite sprite { get; }
+    public StyleBackground(Sprite sprite) { }
   }
 
   public sealed class Style
@@ -142,11 +142,7 @@ namespace UnityEngine.UIElements
 
   public delegate void EventCallback<in TEventType>(TEventType evt);
 
-  public sealed class ChangeEvent<T>
-  {
-    public T previousValue { get; internal set; }
-    public T newValue { get; internal set; }
-  }
+  public sealed class ChangeEvent<T> { }
 
   /// <summary>
   /// A change raised inside a change callback is delivered after that callback returns, to the
@@ -165,7 +161,7 @@ namespace UnityEngine.UIElements
       set
       {
         if (value == text) return;
-        var change = new ChangeEvent<string> { previousValue = text, newValue = value };
+        var change = new ChangeEvent<string>();
         text = value;
         changes.Enqueue(() => callbacks.ToList().ForEach(c => { if (callbacks.Contains(c)) c(change); }));
         if (dispatching) return;
