@@ -36,13 +36,13 @@ namespace UnityEngine
       Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
 
     /// <summary>
-    /// Copies the original's whole object hierarchy into the scene, points fields that referred
+    /// Copies the original component's whole object hierarchy into the scene, points fields that referred
     /// inside it at the copies, then wakes the copy.
     /// </summary>
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
       var copies = new Dictionary<Object, Object>();
-      var root = Copy((original as GameObject) ?? ((Component)(Object)original).gameObject, null, copies);
+      var root = Copy(((Component)(Object)original).gameObject, null, copies);
       foreach (var copy in copies.Values.OfType<Component>())
       {
         for (var type = copy.GetType(); type != typeof(Component); type = type.BaseType)
