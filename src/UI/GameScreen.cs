@@ -24,12 +24,19 @@ namespace Game.UI
             bonusSelectWeps = new List<WeaponUpgrade>();
             // Score and its target are reset on a new game so the counter does not keep animating
             // toward the previous total.
-            events.OnStartPlaying += () =>
-            {
-                score = 0;
-                desiredScore = 0;
-                
-            };
+            events.OnStartPlaying += Events_OnStartPlaying;
+        }
+
+        private void Events_OnStartPlaying()
+        {
+            score = 0;
+            desiredScore = 0;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            events.OnStartPlaying -= Events_OnStartPlaying;
         }
 
         protected void OnEnable()
@@ -110,8 +117,8 @@ namespace Game.UI
 
         /// <summary>
         /// Counts up at least 10 per frame, faster for large gaps: 100 more above 1000 and 1000
-        /// more above 10000. Overshoot is hidden by the Min on display, e.g. a target of 25 shows
-        /// 010, 020, then 025.
+        /// more above 10000. It stops on the target, e.g. a target of 25 shows 010, 020, then 025,
+        /// and drops to a lower target at once.
         /// </summary>
         void Update()
         {
@@ -128,7 +135,8 @@ namespace Game.UI
                 score += 10;
             }
 
-            lblScore.text = Mathf.Min(desiredScore,score).ToString("000");
+            score = Mathf.Min(desiredScore, score);
+            lblScore.text = score.ToString("000");
         }
     }
 }
