@@ -158,8 +158,8 @@ namespace Game.Character
       Vector3 moveDir = Vector3.up * mvmt.y * moveSpeed + Vector3.right * mvmt.x * moveSpeed;
 
       transform.position += moveDir * Time.deltaTime;
-      // The clamp is cast to Vector2, so z is reset to 0 each frame.
-      transform.position = (Vector2)playerBounds.Clamp(transform.position);
+      // The clamp returns a Vector2, so z is reset to 0 each frame.
+      transform.position = playerBounds.Clamp(transform.position);
 
       if(footsteps != null && footsteps.Count > 0 && mvmt != Vector2.zero && footstepStart <= 0)
       {
@@ -180,9 +180,9 @@ namespace Game.Character
         lastShotTime = Time.time;
         weapon.Shoot(weaponGfxPos.position, weaponGfxPos.up);
 
-        if(weapon.GetRandomShootSound(out var clpo))
+        if(weapon.GetRandomShootSound(out var clip))
         {
-          events.RaisePlayClip(clpo, 1);
+          events.RaisePlayClip(clip, 1);
         }
       }
     }
