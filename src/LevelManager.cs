@@ -31,7 +31,7 @@ namespace Game
         /// Choosing any upgrade is what advances to the next wave, so a wave never starts until a
         /// bonus is picked.
         /// </summary>
-        private void OnWeaponUpgrade(WeaponUpgrade obj)
+        private void OnWeaponUpgrade(WeaponUpgrade upgrade)
         {
             events.RaiseSpawnWave(++currentLevel);
         }

@@ -56,7 +56,7 @@ namespace Game.Bunnies
       events.OnGameOver += GameOver;
     }
 
-    private void GameOver(int obj)
+    private void GameOver(int score)
     {
       // Only the component is removed, so the rabbit stays on screen without moving.
       Destroy(this);

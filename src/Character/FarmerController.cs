@@ -80,7 +80,7 @@ namespace Game.Character
       events.OnBonusSelect -= Events_OnBonusSelect;
     }
 
-    private void Events_OnBonusSelect(List<WeaponUpgrade> obj)
+    private void Events_OnBonusSelect(List<WeaponUpgrade> weaponUpgrades)
     {
       // Movement and shooting stop while a bonus is chosen; the weapon-upgrade handler turns them
       // back on.

@@ -9,7 +9,7 @@ namespace Game.Events
     [CreateAssetMenu]
     public class GameEventSO : ScriptableObject
     {
-        public delegate void ScreenChangeDelegate(string screnname, bool Additive);
+        public delegate void ScreenChangeDelegate(string screenName, bool additive);
         public delegate void BunnyDamageDelegate(Bunny bunny, float damage);
         public event System.Action<AudioClip, float> OnPlayClip;
         public event System.Action<Weapon> OnFarmerShoot;

@@ -54,14 +54,14 @@ namespace Game.UI
         /// Cards are rebuilt from scratch for each offer; the click closure captures the upgrade
         /// for that card.
         /// </summary>
-        private void Events_OnBonusSelect(List<WeaponUpgrade> obj)
+        private void Events_OnBonusSelect(List<WeaponUpgrade> weaponUpgrades)
         {
             bonusSelect.Clear();
             bonusSelectCards.Clear();
             bonusSelectWeps.Clear();
             bonusSelect.style.display = DisplayStyle.Flex;
             bonusSelect.visible = true;
-            obj.ForEach(b =>
+            weaponUpgrades.ForEach(b =>
             {
                 
                 var newCard = bonusCardAsset.CloneTree();
