@@ -5,7 +5,7 @@ using Game.Environment;
 using Game.Weapons;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.JobTests;
+using static Game.Tests.PlayTests;
 
 // The engine keeps one world, so tests take turns.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,7 +13,7 @@ using static Game.Tests.JobTests;
 namespace Game.Tests
 {
   /// <summary>
-  /// The rules that the jobs rest on.
+  /// The rules that the game rests on.
   /// </summary>
   public class RuleTests
   {

@@ -14,9 +14,9 @@ using Random = UnityEngine.Random;
 namespace Game.Tests
 {
   /// <summary>
-  /// One test a job, started through the start's scenes and driven with its commands.
+  /// Plays the game from the example's scenes, driven with its commands.
   /// </summary>
-  public class JobTests
+  public class PlayTests
   {
     internal static Scenes Start()
     {
