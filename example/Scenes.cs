@@ -1,4 +1,4 @@
-// The engine's part of the start: makes the assets, prefabs, kept objects and scenes that the
+// The engine's part of the example: makes the assets, prefabs, kept objects and scenes that the
 // editor's files would hold, and fills their serialized fields.
 using System;
 using System.Collections.Generic;
