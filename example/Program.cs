@@ -1,6 +1,6 @@
-// The example program: does the engine's part for the game's scripts. It builds the scenes, then reads one
-// command a line from standard input and runs it, then one frame, until the input ends or the game
-// quits.
+// The example program: does the engine's part for the game's scripts. It builds the scenes, then
+// reads one command a line from standard input and runs it, then one frame, until the input ends or
+// the game quits.
 using System;
 using System.Linq;
 using UnityEngine;
